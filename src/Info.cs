@@ -70,8 +70,7 @@ namespace FileListGenerator
                 arq.FilePath = files[i].Remove(0, path.Length + 1);
 
                 FileInfo.Add(arq);
-                // FileInfo[i] is the entry just added only if FileInfo was empty before this call.
-                Console.WriteLine("Arquivo : " + FileInfo[i].FilePath + " - MD5 : " + FileInfo[i].FileHash);
+                Console.WriteLine("Arquivo : " + arq.FilePath + " - MD5 : " + arq.FileHash);
             }
         }
 

@@ -60,5 +60,27 @@ namespace FileListGenerator.Tests
                 File.ReadAllText("launcher.txt"));
             Assert.Equal(Md5(File.ReadAllBytes("files.xml")), File.ReadAllText("cache.txt"));
         }
+
+        [Fact]
+        public void CreateFileListPrintsEntryJustAddedOnLaterCalls()
+        {
+            File.WriteAllText(Path.Combine("Update", "a.txt"), "a");
+            File.WriteAllText(Path.Combine("Update", "b.txt"), "b");
+            var info = new Info();
+            info.CreateFileList(new List<string> { Path.Combine("Update", "a.txt") });
+            var console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                info.CreateFileList(new List<string> { Path.Combine("Update", "b.txt") });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Equal("Arquivo : b.txt - MD5 : " + Md5(Encoding.UTF8.GetBytes("b")), output.ToString().Trim());
+        }
     }
 }
