@@ -1,4 +1,3 @@
-using FileListGenerator;
 using Xunit;
 
 namespace FileListGenerator.Tests

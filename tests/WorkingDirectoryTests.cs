@@ -5,7 +5,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Serialization;
-using FileListGenerator;
 using Xunit;
 
 namespace FileListGenerator.Tests
