@@ -52,9 +52,9 @@ namespace FileListGenerator
         public string createMD5FromFile(string input)
         {
             var bytes = File.ReadAllBytes(input);
-            var mifd = MD5.Create().ComputeHash(bytes);
+            var hash = MD5.Create().ComputeHash(bytes);
             // Lowercase hex without dashes, 32 characters for MD5.
-            return BitConverter.ToString(mifd).Replace("-", string.Empty).ToLower();
+            return BitConverter.ToString(hash).Replace("-", string.Empty).ToLower();
         }
 
         public void CreateFileList(List<string> files)
@@ -78,16 +78,16 @@ namespace FileListGenerator
 
         private void SetLauncherSHA1()
         {
-            using (var input = new SHA1CryptoServiceProvider())
+            using (var sha1 = new SHA1CryptoServiceProvider())
             {
                 var f = File.OpenRead("PRODIGY.exe");
                 // Lowercase hex without dashes, 40 characters for SHA-1.
-                var n = BitConverter.ToString(input.ComputeHash(f)).ToLower().Replace("-", string.Empty);
+                var hash = BitConverter.ToString(sha1.ComputeHash(f)).ToLower().Replace("-", string.Empty);
                 f.Close();
                 File.Create("launcher.txt").Dispose();
                 using (var outputFile = new StreamWriter("launcher.txt"))
                 {
-                    outputFile.Write(n);
+                    outputFile.Write(hash);
                 }
             }
 
@@ -99,8 +99,8 @@ namespace FileListGenerator
         private void SetCacheMD5()
         {
             var bytes = File.ReadAllBytes("files.xml");
-            var mifd = MD5.Create().ComputeHash(bytes);
-            var md5 = BitConverter.ToString(mifd).Replace("-", string.Empty).ToLower();
+            var hash = MD5.Create().ComputeHash(bytes);
+            var md5 = BitConverter.ToString(hash).Replace("-", string.Empty).ToLower();
             File.Create("cache.txt").Dispose();
             using (var outputFile = new StreamWriter("cache.txt"))
             {
