@@ -30,9 +30,7 @@ namespace FileListGenerator
 
         private List<string> DirSearch()
         {
-            var ret =
-                new List<string>(Directory.GetFiles("Update", "*", SearchOption.AllDirectories));
-            return ret;
+            return new List<string>(Directory.GetFiles("Update", "*", SearchOption.AllDirectories));
         }
 
         public static byte[] Combine(params byte[][] arrays)
